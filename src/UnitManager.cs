@@ -88,8 +88,7 @@ public class UnitManager : MonoBehaviour
         {
             for (int i = 0; i < unitList.Count; i++)
             {
-                // Player subscriptions reach existing units only if IsPlayerUnit is true, but
-                // AddUnit applies them to every newly added unit with no such check.
+                // Player subscriptions reach player units only, here and in AddUnit.
                 if (unitList[i].IsPlayerUnit)
                 {
                     unitList[i].RegisteredUnitEvent(ruei.td, ruei.ue);
@@ -107,7 +106,7 @@ public class UnitManager : MonoBehaviour
         {
             unit.RegisteredUnitEvent(registeredUnitEventInfoList[i].td, registeredUnitEventInfoList[i].ue);
         }
-        for (int i = 0; i < registeredPlayerUnitEventInfoList.Count; i++)
+        for (int i = 0; unit.IsPlayerUnit && i < registeredPlayerUnitEventInfoList.Count; i++)
         {
             unit.RegisteredUnitEvent(registeredPlayerUnitEventInfoList[i].td, registeredPlayerUnitEventInfoList[i].ue);
         }
