@@ -42,9 +42,10 @@ namespace UnityEngine
         {
             foreach (GameObject obj in GameObject.all)
             {
-                if (obj.GetComponent<T>() != null)
+                T c = obj.GetComponent<T>();
+                if (c != null)
                 {
-                    return obj.GetComponent<T>();
+                    return c;
                 }
             }
             return null;
