@@ -237,7 +237,10 @@ public class UnitREC : MonoBehaviour
         scale = unit.GetScale(); ;
         rotate = unit.transform.eulerAngles;
         level = unit.GetLevel();
-        ani = unit.ua.GetCurrentAnimationName();
+        if (unit.ua != null)
+        {
+            ani = unit.ua.GetCurrentAnimationName();
+        }
         activeSelf = unit.gameObject.activeSelf;
 
         // A changed step creates a new action holding only the fields that changed; an unchanged
@@ -245,10 +248,10 @@ public class UnitREC : MonoBehaviour
         if (pos != lastPos || rotate != lastRotate || scale != lastScale || level != lastLevel || ani != lastAni || activeSelf != lastActiveSelf)
         {
             UnitRECAction ura = CreateURA();
-            if (lastLevel != level)
+            if (lastLevel != level && level != null)
             {
-                // On the first recorded step lastLevel is null, so the level ID is always written;
-                // a null level at that point would throw here.
+                // On the first recorded step lastLevel is null, so the level ID is written whenever
+                // the unit is in a level; leaving every level writes no ID.
                 ura.levelID = level.ld.id;
             }
             if (pos != lastPos)

@@ -32,6 +32,12 @@ public class RecordingTests : GameTest
         Assert.Equal("Jump", uras[3].ani);
         Assert.Null(uras[3].pos);
 
+        // Handed a unit with no level and no animation, the recording goes on.
+        rec.SetUnit(new GameObject("U").AddComponent<Unit>());
+        Engine.Step();
+        Assert.Equal(0f, rec.GetURAS()[4].pos.x);
+        Assert.Null(rec.GetURAS()[4].levelID);
+
         rec.Delete();
         Assert.Null(UnitRECManager.Get("g1"));
     }
