@@ -234,7 +234,7 @@ public class UnitREC : MonoBehaviour
         recTime += Time.fixedDeltaTime;
 
         pos = unit.GetPos();
-        scale = unit.GetScale(); ;
+        scale = unit.GetScale();
         rotate = unit.transform.eulerAngles;
         level = unit.GetLevel();
         if (unit.ua != null)
