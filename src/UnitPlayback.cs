@@ -31,7 +31,6 @@ public class UnitPlayback : MonoBehaviour
     static UnitPlayback Create(UnitRECAction[] uraArray)
     {
         UnitPlayback up = OBJ.Create("Tool/UnitPlayback", null).GetComponent<UnitPlayback>();
-        SpriteRenderer sr = up.GetComponent<SpriteRenderer>();
         up.ua = up.GetComponent<UnitAnimation>();
         up.ua.SetAnimationData(GameData.GetInstance().ada.GetAnimationData("Player"));
         if (uraArray != null && uraArray.Length > 0)
@@ -117,7 +116,7 @@ public class UnitPlayback : MonoBehaviour
             {
                 // Position is interpolated across waitFrame steps; for example, with waitFrame 4
                 // and 1 step left, the ghost is at 75% of the way from pos to targetPos.
-                SetPos(Vector2.Lerp(pos, targetPos, 1 - (float)waitFrame_ / (float)waitFrame));
+                SetPos(Vector2.Lerp(pos, targetPos, 1 - (float)waitFrame_ / waitFrame));
             }
             return;
         }
@@ -154,7 +153,7 @@ public class UnitPlayback : MonoBehaviour
                 if (ura.pos != null)
                 {
                     pos = transform.position;
-                    targetPos = ura.pos.ToVector2(); ;
+                    targetPos = ura.pos.ToVector2();
                 }
                 if (ura.ani != null)
                 {
