@@ -225,7 +225,7 @@ public class UnitREC : MonoBehaviour
             return;
         }
         // waitFrame is 0, so recording runs on every fixed step.
-        waitFrame_ = 0;
+        waitFrame_ = waitFrame;
 
         if (IsOvertime())
         {
